@@ -1,0 +1,83 @@
+// The host's part: what the Unity engine would do for the game, and no more. It runs frames of
+// 1/60 s through the engine stand-in and reads a script from a file or stdin:
+//   wait N | press X Y | move X Y | release X Y | tap X Y | gui TEXT | type LABEL TEXT | screen | quit
+// Touch points are screen points with the origin at the centre and y up.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scriptPath = null;
+		foreach (string arg in args)
+		{
+			if (!arg.StartsWith("--"))
+				scriptPath = arg;
+		}
+		TextReader script = scriptPath != null ? new StreamReader(scriptPath) : Console.In;
+
+		Engine.Step();
+
+		string line;
+		while ((line = script.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line.Trim());
+			switch (words[0])
+			{
+			case "wait":
+				Run(int.Parse(words[1]));
+				break;
+			case "press":
+				Touch(FTouchPhase.Began, words);
+				break;
+			case "move":
+				Touch(FTouchPhase.Moved, words);
+				break;
+			case "release":
+				Touch(FTouchPhase.Ended, words);
+				break;
+			case "tap":
+				Touch(FTouchPhase.Began, words);
+				Touch(FTouchPhase.Ended, words);
+				break;
+			case "gui":
+				GUI.Click(line.Trim().Substring(4));
+				Run(1);
+				break;
+			case "type":
+				GUI.Type(words[1], words[2]);
+				Run(1);
+				break;
+			case "screen":
+				Console.Write(Futile.Describe());
+				foreach (string control in GUI.controls)
+					Console.WriteLine("gui " + control);
+				break;
+			case "quit":
+				return 0;
+			default:
+				Console.WriteLine("unknown command: " + words[0]);
+				break;
+			}
+		}
+		return 0;
+	}
+
+	private static void Run(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+			Engine.Step();
+	}
+
+	private static void Touch(FTouchPhase phase, string[] words)
+	{
+		Futile.touchManager.AddTouch(phase, new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
+		Run(1);
+	}
+}

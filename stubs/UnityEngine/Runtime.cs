@@ -1,0 +1,43 @@
+// Stand-in for the Unity engine (UnityEngine): log, time, application and remote settings.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.WriteLine(message);
+		}
+	}
+
+	public static class Time
+	{
+		/// <summary>
+		/// The length of a frame the host runs, 1/60 s unless it sets another.
+		/// </summary>
+		public static float frameTime = 1.0f / 60.0f;
+		public static float deltaTime = 1.0f / 60.0f;
+		public static float fixedDeltaTime = 1.0f / 60.0f;
+		public static float time;
+	}
+
+	public static class Application
+	{
+		public static bool isEditor = false;
+		/// <summary>
+		/// Where saved data goes; the host may point it elsewhere.
+		/// </summary>
+		public static string persistentDataPath = Path.Combine(Environment.CurrentDirectory, "SaveData");
+	}
+
+	/// <summary>
+	/// No remote keys are served, so every value is its default.
+	/// </summary>
+	public static class RemoteSettings
+	{
+		public static int GetInt(string key, int defaultValue) { return defaultValue; }
+		public static float GetFloat(string key, float defaultValue) { return defaultValue; }
+	}
+}
