@@ -482,6 +482,10 @@ public class ThemeManager : MonoBehaviour
     // STATIC
     //
     static List<string> _themeIds = new List<string>();
+    public static List<string> themeIds
+    {
+        get { return _themeIds; }
+    }
     public int nrOfThemes
     {
         get { return _themes.Keys.Count; }
