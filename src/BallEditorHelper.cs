@@ -39,6 +39,7 @@ public class BallEditorHelper : MonoBehaviour
     public void SwitchToChallenge(int idx)
     {
         _currentChallengeIdx = idx;
+        currentChallengeInfo = ChallengeData.instance.GetChallengeInfo(idx);
         // Reuses OnValidate so the header and editor refresh on a switch without an inspector
         // edit.
         OnValidate();

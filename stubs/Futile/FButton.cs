@@ -27,11 +27,14 @@ public class FButton : FContainer, FSingleTouchableInterface
 	public FSprite sprite { get { return _sprite; } }
 	public FLabel label { get { return _label; } }
 
+	/// <summary>
+	/// A label the button has already takes the text and colour; otherwise one of the font is made.
+	/// </summary>
 	public virtual FLabel AddLabel(string fontName, string text, Color color)
 	{
-		if (_label != null)
-			_label.RemoveFromContainer();
-		_label = new FLabel(fontName, text);
+		if (_label == null)
+			_label = new FLabel(fontName, text);
+		_label.text = text;
 		_label.color = color;
 		AddChild(_label);
 		return _label;

@@ -196,7 +196,7 @@ public class FContainer : FNode
 {
 	protected List<FNode> _childNodes = new List<FNode>();
 
-	public void AddChild(FNode node)
+	public virtual void AddChild(FNode node)
 	{
 		if (node.container != null)
 			node.RemoveFromContainer();
@@ -206,7 +206,7 @@ public class FContainer : FNode
 			node.HandleAddedToStage();
 	}
 
-	public void RemoveChild(FNode node)
+	public virtual void RemoveChild(FNode node)
 	{
 		if (!_childNodes.Remove(node))
 			return;

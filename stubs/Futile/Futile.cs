@@ -60,6 +60,8 @@ public class Futile : MonoBehaviour
 		whiteElement = atlasManager.GetElementWithName("Futile_White");
 		touchManager = new FTouchManager();
 		FNode.ClearListeners();
+		foreach (FStage oldStage in _stages)
+			oldStage.HandleRemovedFromStage();
 		_stages.Clear();
 		stage = new FStage("Futile.stage");
 		AddStage(stage);
@@ -106,6 +108,8 @@ public class Futile : MonoBehaviour
 		if (Mathf.Abs(pos.x) > screen.halfWidth || Mathf.Abs(pos.y) > screen.halfHeight)
 			return;
 		string what;
+		if (node is FLabel && ((FLabel)node).text.Trim().Length == 0)
+			return;
 		if (node is FLabel)
 			what = "label \"" + ((FLabel)node).text.Replace("\n", "\\n") + "\"";
 		else if (node is FSprite)
