@@ -56,6 +56,23 @@ public class ChallengeInfo
 	}
 
 	/// <summary>
+	/// Rows 0 up to the highest row any peg or moving piece starts in.
+	/// </summary>
+	public int CountRows()
+	{
+		int rows = 0;
+		foreach (int[] p in pegs)
+		{
+			rows = Mathf.Max(rows, p[1] + 1);
+		}
+		foreach (PathInfo path in paths)
+		{
+			rows = Mathf.Max(rows, path.row + 1);
+		}
+		return rows;
+	}
+
+	/// <summary>
 	/// The route-th moving piece that starts from slot i of the row, or null when there are no more.
 	/// </summary>
 	public PathInfo GetPathInfo(int i, int row, int route)

@@ -16,6 +16,8 @@ public class DropTheBallMain : MonoBehaviour
 	public static FStage stageForeground;
 	public static FStage stageMessageBar;
 
+	public BallGame game;
+
 	void Start()
 	{
 		instance = this;
@@ -45,12 +47,30 @@ public class DropTheBallMain : MonoBehaviour
 			ThemeManager.instance.Init();
 		}
 		SoundPlayer.instance.Init();
+
+		game = new BallGame();
+		game.HideGui();
+		game.background = new Background();
+		Futile.stage.AddChild(game.background);
+		PageManager.instance.ShowPage(new Menu());
 	}
 
+	/// <summary>
+	/// The game runs while it is on the game page.
+	/// </summary>
 	void Update()
 	{
 		Core.time = Time.deltaTime;
 		PageManager.instance.Update(Core.time);
 		MessageBar.instance.Update(Core.time);
+		if (game.stage != null)
+		{
+			game.Update(Core.time);
+		}
+	}
+
+	public void StartMopubTest()
+	{
+		AdNetwork.EnableSandbox();
 	}
 }

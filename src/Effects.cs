@@ -30,4 +30,34 @@ public static class Effects
 		}
 		label.text = wrapped + line;
 	}
+
+	/// <summary>
+	/// Dust thrown out to about the radius, falling and shrinking.
+	/// </summary>
+	public static void initEmitter_Blast_Dust(ParticleEmitter emitter, Vector2 position, float radius, Color color)
+	{
+		emitter.position = position;
+		emitter.color = color;
+		emitter.life = 0.6f;
+		emitter.speed = radius / emitter.life;
+		emitter.gravity = 150.0f;
+		emitter.startScale = 1.5f;
+		emitter.endScale = 0.0f;
+		emitter.Emit(16);
+	}
+
+	/// <summary>
+	/// Turning sparkles flung out past the radius.
+	/// </summary>
+	public static void InitEmitter_Fever_Sparkle_Blast(ParticleEmitter emitter, Vector2 position, float radius, Color color)
+	{
+		emitter.position = position;
+		emitter.color = color;
+		emitter.life = 0.8f;
+		emitter.speed = radius * 1.5f / emitter.life;
+		emitter.spin = 360.0f;
+		emitter.startScale = 1.0f;
+		emitter.endScale = 0.2f;
+		emitter.Emit(16);
+	}
 }

@@ -1,7 +1,9 @@
-// The host's part: what the Unity engine would do for the game, and no more. It runs frames of
-// 1/60 s through the engine stand-in and reads a script from a file or stdin:
+// The host's part: what the Unity engine would do for the game, and no more. It adds the game's
+// main behaviour to a new game object as the scene would, runs frames of 1/60 s through the engine
+// stand-in and reads a script from a file or stdin:
 //   wait N | press X Y | move X Y | release X Y | tap X Y | gui TEXT | type LABEL TEXT | screen | quit
-// Touch points are screen points with the origin at the centre and y up.
+// Touch points are screen points with the origin at the centre and y up. With --editor it also does
+// the Unity editor's part for the challenge editor: `challenge N` switches it to challenge N.
 using System;
 using System.Globalization;
 using System.IO;
@@ -12,14 +14,27 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string scriptPath = null;
+		bool editor = false;
 		foreach (string arg in args)
 		{
-			if (!arg.StartsWith("--"))
+			if (arg == "--editor")
+				editor = true;
+			else
 				scriptPath = arg;
 		}
 		TextReader script = scriptPath != null ? new StreamReader(scriptPath) : Console.In;
 
+		new GameObject("Main").AddComponent<DropTheBallMain>();
 		Engine.Step();
+		BallEditorHelper helper = null;
+		if (editor)
+		{
+			GameObject editorObject = new GameObject("BallEditor");
+			helper = editorObject.AddComponent<BallEditorHelper>();
+			helper.ballEditor = editorObject.AddComponent<BallEditor>();
+			helper.ballEditor.helper = helper;
+			helper.SwitchToChallenge(0);
+		}
 
 		string line;
 		while ((line = script.ReadLine()) != null)
@@ -58,6 +73,9 @@ public static class Program
 				Console.Write(Futile.Describe());
 				foreach (string control in GUI.controls)
 					Console.WriteLine("gui " + control);
+				break;
+			case "challenge":
+				helper.SwitchToChallenge(int.Parse(words[1]));
 				break;
 			case "quit":
 				return 0;

@@ -44,6 +44,7 @@ namespace Managers
 				_currentPage.RemoveFromContainer();
 			}
 			_currentPage = page;
+			_transition = null;
 			Futile.stage.AddChild(page);
 			page.Start();
 			page.Begin();

@@ -62,7 +62,7 @@ public class FButton : FContainer, FSingleTouchableInterface
 
 	public bool HandleSingleTouchBegan(FTouch touch)
 	{
-		if (!isEnabled || concatenatedAlpha <= 0 || !hitRect.Contains(GlobalToLocal(touch.position)))
+		if (!isEnabled || !hitRect.Contains(GlobalToLocal(touch.position)))
 			return false;
 		_isTouchDown = true;
 		_sprite.color = _downColor;

@@ -131,11 +131,6 @@ public class FNode
 		return otherNode.GlobalToLocal(LocalToGlobal(localVector));
 	}
 
-	public float concatenatedAlpha
-	{
-		get { return _container == null ? _alpha : _alpha * _container.concatenatedAlpha; }
-	}
-
 	//---- updates: a listener fires each frame only while its node is on a stage
 
 	public void ListenForUpdate(Action handleUpdateCallback)

@@ -95,7 +95,7 @@ public class Futile : MonoBehaviour
 
 	private static void Describe(FNode node, StringBuilder sb)
 	{
-		if (!node.isVisible || node.alpha <= 0.01f)
+		if (!node.isVisible || node.alpha <= 0.01f || node.scaleX == 0 || node.scaleY == 0)
 			return;
 		FContainer container = node as FContainer;
 		if (container != null)
