@@ -81,9 +81,12 @@ public abstract class BallGameLogic
 
 		if (Core.gameMode == GameModes.Challenge)
 		{
-			if (cleared)
+			if (cleared && !ChallengeData.instance.IsChallengeCleared(Core.currentChallenge.id))
 			{
+				float before = ChallengeData.instance.GetClearedChallengeCount() * 100.0f / ChallengeData.instance.GetChallengeCount();
 				ChallengeData.instance.SetChallengeCleared(Core.currentChallenge.id);
+				float after = ChallengeData.instance.GetClearedChallengeCount() * 100.0f / ChallengeData.instance.GetChallengeCount();
+				MessageBar.instance.AddProgressToQueue(TextManager.GetInstance().GetText("CHALLENGES_PROGRESS"), before, after, 1.0f);
 			}
 
 			// The game page and the challenges dialog read it as "this challenge was just cleared".

@@ -59,6 +59,7 @@ public class DialogChallenges : DialogDropTheBall, FSingleTouchableInterface, FC
 		spacerCleared.UpdatePositions();
 		
 		AddChallengesOfType(ChallengeTypes.Trick_Shots, TextManager.GetInstance().GetText("CHALLENGE_TRICK_SHOT_HEADER"), TextManager.GetInstance().GetText("CHALLENGE_TRICK_SHOT_TEXT"), maxWidth); 
+		AddChallengesOfType(ChallengeTypes.Survive, TextManager.GetInstance().GetText("CHALLENGE_SURVIVE_HEADER"), TextManager.GetInstance().GetText("CHALLENGE_SURVIVE_TEXT"), maxWidth);
 		
 		_header.text = TextManager.GetInstance().GetText("CHALLENGES_HEADER");
 

@@ -1,25 +1,23 @@
 /// <summary>
-/// Random numbers for the game.
+/// Random numbers for the game, from the engine's.
 /// </summary>
 public static class NMRandom
 {
-	private static System.Random _random = new System.Random();
-
 	/// <summary>
 	/// From 0 up to, not including, max.
 	/// </summary>
 	public static int Int(int max)
 	{
-		return _random.Next(max);
+		return UnityEngine.Random.Range(0, max);
 	}
 
 	public static float Float(float max)
 	{
-		return (float)_random.NextDouble() * max;
+		return UnityEngine.Random.Range(0.0f, max);
 	}
 
 	public static float Range(float min, float max)
 	{
-		return min + Float(max - min);
+		return UnityEngine.Random.Range(min, max);
 	}
 }

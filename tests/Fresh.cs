@@ -34,6 +34,55 @@ public static class Fresh
 		Engine.Reset();
 		new GameObject("Main").AddComponent<DropTheBallMain>();
 		Engine.Step();
+		MessageBar.instance.Destroy();
+	}
+
+	/// <summary>
+	/// The game started with the engine's random numbers seeded, then Play pressed on the menu, up
+	/// to the first ball.
+	/// </summary>
+	public static BallGame Play(int seed)
+	{
+		UnityEngine.Random.InitState(seed);
+		Start();
+		Tap(Find<NMButton>(b => "Play".Equals(b.data)));
+		return WaitForBall();
+	}
+
+	public static BallGame WaitForBall()
+	{
+		BallGame game = DropTheBallMain.instance.game;
+		for (int i = 0; i < 600 && game.state != GameStates.Playing && game.state != GameStates.Game_Over; i++)
+			Frames(1);
+		// One frame more in play, for the checks the game makes there.
+		Frames(1);
+		return game;
+	}
+
+	/// <summary>
+	/// Aims at the point on screen, drops the ball and waits until the next ball or the game's end.
+	/// </summary>
+	public static void Drop(Vector2 aim)
+	{
+		Tap(aim);
+		BallGame game = DropTheBallMain.instance.game;
+		for (int i = 0; i < 1200 && game.state == GameStates.Dropping; i++)
+			Frames(1);
+		WaitForBall();
+	}
+
+	/// <summary>
+	/// Drops the ball at the highest peg still in play.
+	/// </summary>
+	public static void DropAtTopPeg()
+	{
+		Peg top = null;
+		foreach (Peg peg in DropTheBallMain.instance.game.world.pegs)
+		{
+			if (!peg.obsolete && peg.enabled && (top == null || peg.y > top.y))
+				top = peg;
+		}
+		Drop(top != null ? top.holder.LocalToGlobal(new Vector2(3, 0)) : new Vector2(0, -100));
 	}
 
 	public static void Frames(int count)

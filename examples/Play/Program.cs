@@ -4,6 +4,7 @@
 //   wait N | press X Y | move X Y | release X Y | tap X Y | gui TEXT | type LABEL TEXT | screen | quit
 // Touch points are screen points with the origin at the centre and y up. With --editor it also does
 // the Unity editor's part for the challenge editor: `challenge N` switches it to challenge N.
+// --seed N seeds the engine's random numbers, so that a run can be repeated.
 using System;
 using System.Globalization;
 using System.IO;
@@ -15,12 +16,14 @@ public static class Program
 	{
 		string scriptPath = null;
 		bool editor = false;
-		foreach (string arg in args)
+		for (int i = 0; i < args.Length; i++)
 		{
-			if (arg == "--editor")
+			if (args[i] == "--editor")
 				editor = true;
+			else if (args[i] == "--seed")
+				UnityEngine.Random.InitState(int.Parse(args[++i]));
 			else
-				scriptPath = arg;
+				scriptPath = args[i];
 		}
 		TextReader script = scriptPath != null ? new StreamReader(scriptPath) : Console.In;
 

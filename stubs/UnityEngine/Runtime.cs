@@ -41,3 +41,32 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { return defaultValue; }
 	}
 }
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// The engine's random numbers; InitState makes a run repeatable.
+	/// </summary>
+	public static class Random
+	{
+		private static System.Random _random = new System.Random();
+
+		public static void InitState(int seed)
+		{
+			_random = new System.Random(seed);
+		}
+
+		public static float Range(float min, float max)
+		{
+			return min + (float)_random.NextDouble() * (max - min);
+		}
+
+		/// <summary>
+		/// From min up to, not including, max.
+		/// </summary>
+		public static int Range(int min, int max)
+		{
+			return _random.Next(min, max);
+		}
+	}
+}
