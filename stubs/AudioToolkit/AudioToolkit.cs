@@ -70,12 +70,6 @@ public static class AudioController
 		_categoryVolumes[name] = volume;
 	}
 
-	public static float GetCategoryVolume(string name)
-	{
-		float volume;
-		return _categoryVolumes.TryGetValue(name, out volume) ? volume : 1;
-	}
-
 	public static AudioItem GetAudioItem(string audioID)
 	{
 		AudioItem item;

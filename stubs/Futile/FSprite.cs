@@ -112,7 +112,6 @@ public class FSprite : FNode
 		set { _color = value; }
 	}
 
-	public float anchorX { get { return _anchorX; } set { _anchorX = value; } }
 	public float anchorY { get { return _anchorY; } set { _anchorY = value; } }
 
 	protected virtual float baseWidth { get { return _element.sourceRect.width; } }

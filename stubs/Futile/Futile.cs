@@ -83,7 +83,7 @@ public class Futile : MonoBehaviour
 
 	/// <summary>
 	/// Every visible sprite and label whose position is on screen, in drawing order, with its
-	/// position in screen points (origin at the centre, y up).
+	/// colour and its position in screen points (origin at the centre, y up).
 	/// </summary>
 	public static string Describe()
 	{
@@ -108,15 +108,22 @@ public class Futile : MonoBehaviour
 		if (Mathf.Abs(pos.x) > screen.halfWidth || Mathf.Abs(pos.y) > screen.halfHeight)
 			return;
 		string what;
+		Color color;
 		if (node is FLabel && ((FLabel)node).text.Trim().Length == 0)
 			return;
 		if (node is FLabel)
+		{
 			what = "label \"" + ((FLabel)node).text.Replace("\n", "\\n") + "\"";
+			color = ((FLabel)node).color;
+		}
 		else if (node is FSprite)
+		{
 			what = "sprite " + ((FSprite)node).element.name + " " + Mathf.CeilToInt(((FSprite)node).width) + "x" + Mathf.CeilToInt(((FSprite)node).height);
+			color = ((FSprite)node).color;
+		}
 		else
 			return;
-		sb.AppendFormat("{0} at ({1:0}, {2:0})\n", what, pos.x, pos.y);
+		sb.AppendFormat("{0} #{1:x2}{2:x2}{3:x2} at ({4:0}, {5:0})\n", what, (int)(color.r * 255), (int)(color.g * 255), (int)(color.b * 255), pos.x, pos.y);
 	}
 }
 

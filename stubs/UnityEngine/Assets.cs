@@ -61,12 +61,6 @@ namespace UnityEngine
 			info.width = size * 0.5f;
 			return !char.IsControl(ch);
 		}
-
-		public void RebuildTexture()
-		{
-			if (textureRebuildCallback != null)
-				textureRebuildCallback();
-		}
 	}
 
 	public static class Resources

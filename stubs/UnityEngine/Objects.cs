@@ -104,10 +104,6 @@ namespace UnityEngine
 		private static List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
 		private static List<Object> _toDestroy = new List<Object>();
 
-		public static int frameCount;
-
-		public static List<MonoBehaviour> behaviours { get { return _behaviours; } }
-
 		internal static void Register(Component component)
 		{
 			MonoBehaviour behaviour = component as MonoBehaviour;
@@ -147,8 +143,6 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.deltaTime = Time.frameTime;
-			Time.time += Time.deltaTime;
-			frameCount++;
 
 			foreach (MonoBehaviour b in _behaviours.ToArray())
 			{
@@ -215,8 +209,6 @@ namespace UnityEngine
 		{
 			_behaviours.Clear();
 			_toDestroy.Clear();
-			frameCount = 0;
-			Time.time = 0;
 		}
 	}
 }

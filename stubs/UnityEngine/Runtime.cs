@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static float frameTime = 1.0f / 60.0f;
 		public static float deltaTime = 1.0f / 60.0f;
 		public static float fixedDeltaTime = 1.0f / 60.0f;
-		public static float time;
 	}
 
 	public static class Application
