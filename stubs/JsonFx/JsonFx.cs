@@ -20,7 +20,10 @@ namespace JsonFx.Json
 		public abstract object ReadJson(Type type, Dictionary<string, object> value);
 	}
 
-	public class JsonReaderSettings
+	/// <summary>
+	/// The converters a reader or writer uses.
+	/// </summary>
+	public abstract class JsonSettings
 	{
 		internal readonly List<JsonConverter> Converters = new List<JsonConverter>();
 
@@ -30,14 +33,12 @@ namespace JsonFx.Json
 		}
 	}
 
-	public class JsonWriterSettings
+	public class JsonReaderSettings : JsonSettings
 	{
-		internal readonly List<JsonConverter> Converters = new List<JsonConverter>();
+	}
 
-		public void AddTypeConverter(JsonConverter converter)
-		{
-			Converters.Add(converter);
-		}
+	public class JsonWriterSettings : JsonSettings
+	{
 	}
 
 	internal static class JsonMembers
