@@ -15,7 +15,7 @@ public class DialogChallenges : DialogDropTheBall, FSingleTouchableInterface, FC
 	/// </summary>
 	private List<ChallengeView> _challengeViews = new List<ChallengeView>();
 	/// <summary>
-	/// Running number printed on the next challenge cell; starts at 1 and grows by 4 for each full
+	/// Running number printed on the next challenge cell; starts at 1 and grows by the cells of each
 	/// row.
 	/// </summary>
 	private int count = 1;
@@ -152,9 +152,10 @@ public class DialogChallenges : DialogDropTheBall, FSingleTouchableInterface, FC
 		}
 		
 		if (infos.Count > 0) {
-			// The count is not advanced after the last short row, so numbering would go wrong if
-			// this method ran again for another type.
+			// The count is advanced after the last short row too, so the next type's numbering
+			// goes on from here.
 			AddChallengesToRow(spacer, infos, count);
+			count += infos.Count;
 			infos.Clear();
 		}
 		

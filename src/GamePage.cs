@@ -22,8 +22,12 @@ public class GamePage : Page, FSingleTouchableInterface
 		_game.RetryPressed += Restart;
 	}
 
+	/// <summary>
+	/// Touches reach the game once the page is in place.
+	/// </summary>
 	public override void Begin()
 	{
+		EnableSingleTouch();
 		Restart();
 	}
 
@@ -40,12 +44,6 @@ public class GamePage : Page, FSingleTouchableInterface
 		HideGameOver();
 		_game.StartNewGame();
 		_game.Intro();
-	}
-
-	public override void HandleAddedToStage()
-	{
-		base.HandleAddedToStage();
-		EnableSingleTouch();
 	}
 
 	public override void HandleRemovedFromStage()
