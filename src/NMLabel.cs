@@ -53,7 +53,8 @@ public class NMLabel : FDFontLabel
 	}
 
 	/// <summary>
-	/// A label that is destroyed on leaving the stage no longer follows its font's rebuilds.
+	/// A label that is destroyed on leaving the stage no longer follows its font's rebuilds; it has
+	/// left the font's list here, so its finalizer has nothing left to do.
 	/// </summary>
 	public override void HandleRemovedFromStage()
 	{
@@ -61,6 +62,7 @@ public class NMLabel : FDFontLabel
 		if (shouldDestroyOnRemoveFromStage)
 		{
 			((FDynamicFont)_font).labels.Remove(this);
+			System.GC.SuppressFinalize(this);
 		}
 	}
 }
