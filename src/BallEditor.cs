@@ -78,7 +78,7 @@ public class BallEditor : MonoBehaviour
 			background.color = ThemeManager.instance.backgroundColor;
 			_layer.AddChild(background);
 		}
-		Futile.stage.AddChild(_layer);
+		DropTheBallMain.stageMenu.AddChild(_layer);
 		while (_layer.GetChildCount() > 1)
 		{
 			_layer.GetChildAt(1).RemoveFromContainer();

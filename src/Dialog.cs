@@ -109,8 +109,8 @@ public class Dialog : FContainer
 			_darkener = sprite;
 		}
 		_darkener.alpha = 0.0f;
-		Futile.stage.AddChild(_darkener);
-		Futile.stage.AddChild(this);
+		DropTheBallMain.stageMenu.AddChild(_darkener);
+		DropTheBallMain.stageMenu.AddChild(this);
 
 		_state = DialogStates.Showing;
 		_progress = 0.0f;

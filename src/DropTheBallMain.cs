@@ -14,6 +14,7 @@ public class DropTheBallMain : MonoBehaviour
 	public static FStage stageGame;
 	public static FStage stageFixed;
 	public static FStage stageForeground;
+	public static FStage stageMenu;
 	public static FStage stageMessageBar;
 
 	public BallGame game;
@@ -33,6 +34,8 @@ public class DropTheBallMain : MonoBehaviour
 		Futile.AddStage(stageGame = new FStage("Game"));
 		Futile.AddStage(stageFixed = new FStage("Fixed"));
 		Futile.AddStage(stageForeground = new FStage("Foreground"));
+		// The menu, its dialogs and the editor are drawn over the game's layers.
+		Futile.AddStage(stageMenu = new FStage("Menu"));
 		Futile.AddStage(stageMessageBar = new FStage("MessageBar"));
 
 		JalneRen.Settings.instance.Load();

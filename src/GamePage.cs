@@ -54,7 +54,8 @@ public class GamePage : Page, FSingleTouchableInterface
 
 	public override void HandleUpdate()
 	{
-		if (_game.state != GameStates.Game_Over)
+		// Once the way back to the menu is taken, the panel does not come back during the slide.
+		if (_game.state != GameStates.Game_Over || PageManager.instance.currentPage != this)
 		{
 			_gameOverTime = 0.0f;
 			return;
@@ -78,7 +79,7 @@ public class GamePage : Page, FSingleTouchableInterface
 		if (Core.gameMode == GameModes.Normal)
 		{
 			NMLabel score = new NMLabel(Defines.font, string.Format(texts.GetText("SCORE_X"), Stats.instance.scoreLast), Defines.textFontSize);
-			score.color = ThemeManager.instance.textColor;
+			score.color = ThemeManager.instance.borderColor;
 			_gameOver.AddChild(score);
 			if (!_game.secondChanceUsed)
 			{

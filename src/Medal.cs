@@ -21,6 +21,8 @@ public class Medal : FContainer
 	public int value;
 	public int collectTimes;
 
+	public FLabel label;
+
 	private FSprite _sprite;
 	private FSprite _sparkle;
 
@@ -35,7 +37,7 @@ public class Medal : FContainer
 		_sprite.scale = scale;
 		AddChild(_sprite);
 
-		FLabel label = new FLabel("Font_Score", "" + collectTimes);
+		label = new FLabel("Font_Score", "" + collectTimes);
 		label.scale = scale;
 		label.y = -_sprite.height * 0.5f;
 		AddChild(label);

@@ -43,7 +43,7 @@ public class Menu : Page
 		_spacer.AddChild(_buttonPurchase);
 
 		string version = JalneRen.Version.versionNr + " (" + JalneRen.Version.buildNr + ")";
-		_buttonVersion = NMButton.CreateWithLabel("Empty", Defines.font, Defines.textFontSizeTiny, ThemeManager.instance.textColor, version, Vector2.zero, false, 4);
+		_buttonVersion = NMButton.CreateWithLabel("Empty", Defines.font, Defines.textFontSizeTiny, ThemeManager.instance.borderColor, version, Vector2.zero, false, 4);
 		_buttonVersion.y = _bottomY + Defines.GUI_SPACING * 4 + Core.safeAreaBottom;
 		_buttonVersion.SignalRelease += HandleVersionRelease;
 		AddChild(_buttonVersion);
@@ -51,6 +51,15 @@ public class Menu : Page
 		UpdateLabels();
 		ShowPurchaseButtons();
 		ThemeManager.instance.ThemeSwitched += UpdateLabels;
+	}
+
+	/// <summary>
+	/// A page goes on the stage its transition chose when it was made; the menu moves on to the
+	/// stage drawn over the game's layers.
+	/// </summary>
+	public override void Start()
+	{
+		DropTheBallMain.stageMenu.AddChild(this);
 	}
 
 	public override void Destroy()
@@ -63,7 +72,7 @@ public class Menu : Page
 		_buttonPurchase.label.text = TextManager.GetInstance().GetText("REMOVE_ADS");
 		_buttonPurchase.SetColors(ThemeManager.instance.buttonColor, ThemeManager.instance.buttonColor);
 		_buttonPurchase.SetTextColor(ThemeManager.instance.buttonTextColor);
-		_buttonVersion.SetTextColor(ThemeManager.instance.textColor);
+		_buttonVersion.SetTextColor(ThemeManager.instance.borderColor);
 		ProgressBoard.instance.UpdateProgress();
 		_buttonsBoard.UpdateProgress();
 		_spacer.UpdatePositions();

@@ -25,7 +25,9 @@ public class ProgressBoard : FSpacer
 		RemoveAllChildren();
 		for (int value = 0; value < counts.Length; value++)
 		{
-			AddChild(new Medal(0, value, counts[value], 0.6f));
+			Medal medal = new Medal(0, value, counts[value], 0.6f);
+			medal.label.color = ThemeManager.instance.borderColor;
+			AddChild(medal);
 		}
 		UpdatePositions();
 	}

@@ -47,7 +47,7 @@ public class LabelsTest
 	public void APressedButtonShrinksPlaysItsSoundAndFiresOnRelease()
 	{
 		NMButton button = NMButton.Create("Button");
-		Futile.stage.AddChild(button);
+		DropTheBallMain.stageMessageBar.AddChild(button);
 		int released = 0;
 		button.SignalRelease += b => released++;
 		AudioController.played.Clear();
