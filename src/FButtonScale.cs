@@ -113,11 +113,11 @@ public class FButtonScale : FButton
 			{
 				// Targets 0.9 while held and 1 when released. The label and content copy the scale
 				// of whichever sprite is shown, so they shrink together.
-				_sliceSprite.scale = NMMath.Merge(scale,0.9f,5f*Time.fixedDeltaTime);
+				_sliceSprite.scale = NMMath.Merge(_sliceSprite.scale,0.9f,5f*Time.fixedDeltaTime);
 			}
 			else
 			{
-				sprite.scale = NMMath.Merge(scale,0.9f,5f*Time.fixedDeltaTime);
+				sprite.scale = NMMath.Merge(sprite.scale,0.9f,5f*Time.fixedDeltaTime);
 			}
 			if (label != null)
 			{
@@ -139,11 +139,11 @@ public class FButtonScale : FButton
 			downTime = 0f;
 			if (_sliceSprite != null)
 			{
-				_sliceSprite.scale = NMMath.Merge(scale,1f,5f*Time.fixedDeltaTime);
+				_sliceSprite.scale = NMMath.Merge(_sliceSprite.scale,1f,5f*Time.fixedDeltaTime);
 			}
 			else
 			{
-				sprite.scale = NMMath.Merge(scale,1f,5f*Time.fixedDeltaTime);
+				sprite.scale = NMMath.Merge(sprite.scale,1f,5f*Time.fixedDeltaTime);
 			}
 			if (label != null)
 			{

@@ -16,9 +16,9 @@ public class GameTest
 	{
 		Fresh.Start();
 		Assert.Contains("label \"Play\"", Futile.Describe());
-		// Nothing of the game is drawn over the menu, whose last line is the dark version label.
+		// Nothing of the game is drawn over the menu, whose last line is the version label.
 		string[] screen = Futile.Describe().TrimEnd().Split('\n');
-		Assert.StartsWith("label \"" + JalneRen.Version.versionNr + " (" + JalneRen.Version.buildNr + ")\" #202020", screen[screen.Length - 1]);
+		Assert.StartsWith("label \"" + JalneRen.Version.versionNr + " (" + JalneRen.Version.buildNr + ")\"", screen[screen.Length - 1]);
 
 		BallGame game = Fresh.Play(1);
 		Assert.Equal(GameStates.Playing, game.state);

@@ -44,23 +44,24 @@ public class LabelsTest
 	}
 
 	[Fact]
-	public void APressedButtonShrinksPlaysItsSoundAndFiresOnRelease()
+	public void AHeldMenuButtonShrinksWithItsLabelPlaysItsSoundAndFiresOnRelease()
 	{
-		NMButton button = NMButton.Create("Button");
-		DropTheBallMain.stageMessageBar.AddChild(button);
+		NMButton button = Fresh.Find<NMButton>(b => "Medals".Equals(b.data));
+		Vector2 position = button.LocalToGlobal(Vector2.zero);
 		int released = 0;
 		button.SignalRelease += b => released++;
 		AudioController.played.Clear();
 
-		Futile.touchManager.AddTouch(FTouchPhase.Began, new Vector2(10, 5));
-		Fresh.Frames(20);
-		Assert.True(button.sprite.scale < 1.0f);
+		Futile.touchManager.AddTouch(FTouchPhase.Began, position);
+		Fresh.Frames(40);
+		// The label copies the scale of the slice sprite drawn behind it.
+		Assert.InRange(button.label.scale, 0.9f, 0.91f);
 		Assert.Equal(new[] { "Button" }, AudioController.played);
 
-		Futile.touchManager.AddTouch(FTouchPhase.Ended, new Vector2(10, 5));
-		Fresh.Frames(20);
+		Futile.touchManager.AddTouch(FTouchPhase.Ended, position);
+		Fresh.Frames(40);
 		Assert.Equal(1, released);
-		Assert.True(button.sprite.scale > 0.99f);
+		Assert.True(button.label.scale > 0.99f);
 	}
 
 	private static FSliceSprite FindSlice(FContainer container)

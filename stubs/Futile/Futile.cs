@@ -83,7 +83,8 @@ public class Futile : MonoBehaviour
 
 	/// <summary>
 	/// Every visible sprite and label whose position is on screen, in drawing order, with its
-	/// colour and its position in screen points (origin at the centre, y up).
+	/// colour and its position in screen points (origin at the centre, y up); a sprite also with
+	/// its size as drawn.
 	/// </summary>
 	public static string Describe()
 	{
@@ -118,7 +119,14 @@ public class Futile : MonoBehaviour
 		}
 		else if (node is FSprite)
 		{
-			what = "sprite " + ((FSprite)node).element.name + " " + Mathf.CeilToInt(((FSprite)node).width) + "x" + Mathf.CeilToInt(((FSprite)node).height);
+			float width = ((FSprite)node).textureRect.width;
+			float height = ((FSprite)node).textureRect.height;
+			for (FNode n = node; n != null; n = n.container)
+			{
+				width *= n.scaleX;
+				height *= n.scaleY;
+			}
+			what = "sprite " + ((FSprite)node).element.name + " " + Mathf.CeilToInt(Mathf.Abs(width)) + "x" + Mathf.CeilToInt(Mathf.Abs(height));
 			color = ((FSprite)node).color;
 		}
 		else
