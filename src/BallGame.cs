@@ -1075,6 +1075,7 @@ public class BallGame : FContainer {
 				if ( NMRandom.Int( 100 ) < 25 ) {
 					if ( nrOfExistingSquarePegs < maxNrOfSquarePegs ) {
 						pegType = PegTypes.Square;
+						nrOfExistingSquarePegs++;
 					}
 				}
 				
@@ -1252,9 +1253,10 @@ public class BallGame : FContainer {
 		float medalDelay = 0.0f;
 		
 		// Each score medal fires once, when the score crosses its threshold during this ball.
-		// _scoreAtBallStart is raised so the threshold is not awarded again.
+		// _scoreAtBallStart is raised so the threshold is not awarded again; the lower thresholds
+		// raise it only to themselves, so a higher one crossed by the same ball is still awarded.
 		if( _scoreAtBallStart < 50 && Stats.instance.scoreGame >= 50 ) {
-			_scoreAtBallStart = Stats.instance.scoreGame;
+			_scoreAtBallStart = 50;
 			
 			Stats.instance.medalsCollectedGame[0]++;
 			
@@ -1267,7 +1269,7 @@ public class BallGame : FContainer {
 		}
 		
 		if( _scoreAtBallStart < 100 && Stats.instance.scoreGame >= 100 ) {
-			_scoreAtBallStart = Stats.instance.scoreGame;
+			_scoreAtBallStart = 100;
 			
 			Stats.instance.medalsCollectedGame[1]++;
 			

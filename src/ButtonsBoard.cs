@@ -46,13 +46,14 @@ public class ButtonsBoard : FSpacer
 				text += " " + texts.GetText("NEW");
 			}
 			_buttons[i].label.text = text;
-			_buttons[i].SetColors(ThemeManager.instance.buttonColor, ThemeManager.instance.buttonColor);
-			_buttons[i].SetTextColor(ThemeManager.instance.buttonTextColor);
 			maxWidth = Mathf.Max(maxWidth, _buttons[i].label.textRect.width);
 		}
 		foreach (NMButton button in _buttons)
 		{
+			// Coloured after the width, which may have made a new slice.
 			button.UpdateWidth(maxWidth);
+			button.SetColors(ThemeManager.instance.buttonColor, ThemeManager.instance.buttonColor);
+			button.SetTextColor(ThemeManager.instance.buttonTextColor);
 		}
 		UpdatePositions();
 	}

@@ -72,7 +72,7 @@ public class FButtonScale : FButton
 				_sliceSprite.RemoveFromContainer();
 				_sliceSprite = null;
 			}
-			_sliceSprite = new FSliceSprite (_sprite.element, newWidth + _innerPaddingWhenScaled*2f, _sprite.height, 0f, 20f, 20f, 20f);
+			_sliceSprite = new FSliceSprite (_sprite.element, newWidth + _innerPaddingWhenScaled*2f, _sprite.textureRect.height, 0f, 20f, 20f, 20f);
 			AddChild (_sliceSprite);
 			_sliceSprite.MoveToBack ();
 			_sprite.MoveToBack ();

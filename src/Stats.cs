@@ -133,11 +133,6 @@ public class Stats
 	/// </summary>
 	public void Load()
 	{
-		interstitialFrequencyGamesPlayed  = defaultInterstitialFrequencyGamesPlayed;
-		interstitialFrequencySeconds      = defaultInterstitialFrequencySeconds;
-		secondChanceNrOfRows      		  = defaultSecondChanceNrOfRows;
-		requestReviewFrequencyHours      = defaultRequestReviewFrequencyHours;
-
 		SavedData ss = SavedData.Load (_key);
         if (ss != null) {
 				try{
@@ -153,6 +148,10 @@ public class Stats
         } else {
 						_instance = new Stats ();
 				}
+		_instance.interstitialFrequencyGamesPlayed  = _instance.defaultInterstitialFrequencyGamesPlayed;
+		_instance.interstitialFrequencySeconds      = _instance.defaultInterstitialFrequencySeconds;
+		_instance.secondChanceNrOfRows      		  = _instance.defaultSecondChanceNrOfRows;
+		_instance.requestReviewFrequencyHours      = _instance.defaultRequestReviewFrequencyHours;
 				CheckDailyRecordAndConsecutiveDays();
 				ResetSessionRecord();
 	}
@@ -259,13 +258,13 @@ public class Stats
 	/// </summary>
 	public void ResetSessionRecord()
 	{
-		if(!skipNextSessionReset)
+		if(!_instance.skipNextSessionReset)
 		{
     		_instance.scoreSessionRecord=0;
 			_instance.scoreSessionRecordPrevious=0;
 		}
 		// One-shot: the flag is cleared on every call, so it spares exactly one reset.
-		skipNextSessionReset=false;
+		_instance.skipNextSessionReset=false;
 		//skipNextSessionReset added just to skip in this case not to override session values that we like to keep
 	}
 

@@ -272,8 +272,8 @@ public class ThemeManager : MonoBehaviour
         string ageTmpStr = (string)itemDict[key];
         if (ageTmpStr != null)
         {
-            // Parses with the current culture, so the decimal separator follows the device locale.
-            return float.Parse(ageTmpStr);
+            // The data writes decimals with a dot, whatever the device locale.
+            return float.Parse(ageTmpStr, System.Globalization.CultureInfo.InvariantCulture);
         }
         return defaultValue;
     }

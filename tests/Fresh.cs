@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -23,7 +24,11 @@ public static class Fresh
 		if (!_themesLoaded)
 		{
 			_themesLoaded = true;
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			// As on a device whose locale writes decimals with a comma.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 			ThemeManager.instance.Init();
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 

@@ -64,6 +64,19 @@ public class LabelsTest
 		Assert.True(button.label.scale > 0.99f);
 	}
 
+	[Fact]
+	public void MenuButtonsWidenedForALongerLanguageKeepTheirHeightAndColour()
+	{
+		TextManager.GetInstance().LoadLanguage("de");
+		ButtonsBoard.instance.UpdateProgress();
+		TextManager.GetInstance().LoadLanguage("en");
+
+		NMButton button = ButtonsBoard.instance.buttons[0];
+		FSliceSprite slice = FindSlice(button);
+		Assert.Equal(button.sprite.element.sourceRect.height, slice.height);
+		Assert.Equal(ThemeManager.instance.buttonColor, slice.color);
+	}
+
 	private static FSliceSprite FindSlice(FContainer container)
 	{
 		for (int i = 0; i < container.GetChildCount(); i++)

@@ -19,5 +19,10 @@ public class SettingsTest
 		Assert.False(Settings.instance.musicOn);
 		Assert.Equal("de", Settings.instance.language);
 		Assert.Equal(QualityLevel.Low, Settings.instance.qualityLevel);
+
+		Settings.instance.Reset();
+		Settings.instance.Load();
+		Assert.True(Settings.instance.musicOn);
+		Assert.Equal(string.Empty, Settings.instance.language);
 	}
 }

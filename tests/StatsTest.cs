@@ -28,6 +28,22 @@ public class StatsTest
 	}
 
 	[Fact]
+	public void ALoadGivesTheDefaultsAndSparesAFlaggedSessionRecordOnce()
+	{
+		Stats.instance.Load();
+		Assert.Equal(3, Stats.instance.interstitialFrequencyGamesPlayed);
+		Assert.Equal(2, Stats.instance.secondChanceNrOfRows);
+
+		Stats.instance.scoreSessionRecord = 42;
+		Stats.instance.skipNextSessionReset = true;
+		Stats.instance.Save();
+		// As a restart loads it, into a fresh object.
+		new Stats().Load();
+		Assert.Equal(42, Stats.instance.scoreSessionRecord);
+		Assert.False(Stats.instance.skipNextSessionReset);
+	}
+
+	[Fact]
 	public void ConsecutiveDaysGrowOnTheNextDayAndRestartAfterAGap()
 	{
 		Stats stats = Stats.instance;

@@ -24,6 +24,7 @@ public class ThemeTest
 		Assert.Equal(NMMath.HexToColor("#5bc0eb"), ThemeManager.instance.pegColors[0]);
 		Assert.Equal("Dark", JalneRen.Settings.instance.activeTheme);
 		Assert.Equal(2, ThemeManager.instance.nrOfThemes);
+		Assert.Equal(2f, ThemeManager.instance.trailSpeed);
 	}
 
 	[Fact]

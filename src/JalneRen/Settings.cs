@@ -75,7 +75,7 @@ namespace JalneRen
         public void Reset()
         {
             _instance = new Settings();
-            this.Save();
+            _instance.Save();
 
         }
     }
