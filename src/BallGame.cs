@@ -1602,7 +1602,7 @@ public class BallGame : FContainer {
 				
 				// Height in rows counts only rows still in play; spare rows granted by a second
 				// chance are subtracted so they do not trigger warnings or game over.
-				var gameHeight = _world.CalcGameHeigthInPegs(_rowsCreated) - _spareRows;
+				var gameHeight = _world.CalcGameHeightInPegs(_rowsCreated) - _spareRows;
 				
 				_oldOffsetY = Core.offset.y;
 				
@@ -1634,7 +1634,7 @@ public class BallGame : FContainer {
 					_world.UpdateCoinPaths();
 				}
 				
-				gameHeight = _world.CalcGameHeigthInPegs(_rowsCreated) - _spareRows;
+				gameHeight = _world.CalcGameHeightInPegs(_rowsCreated) - _spareRows;
 				
 				SetShakesAndWarnings( gameHeight );
 				

@@ -34,7 +34,7 @@ public class FDFontLabel : FLabel
 		_text = text;
 		_textParams = textParams;
 		// Throws if FDynamicFont.LoadDynamicFont has not been called for this name.
-		_font = FDynamicFont.dynamicsFonts[fontName];
+		_font = FDynamicFont.dynamicFonts[fontName];
 
 		FDynamicFont font = _font as FDynamicFont; // FUTILE USES _font
 

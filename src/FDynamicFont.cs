@@ -16,7 +16,7 @@ public class FDynamicFont : FFont
   static public void LoadDynamicFont(string fontName) {
       // A name that is already loaded is skipped, so repeat calls do nothing.
       FDynamicFont font;
-      if(!dynamicsFonts.TryGetValue(fontName,out font))
+      if(!dynamicFonts.TryGetValue(fontName,out font))
       {
         Debug.Log("Loading font: " + fontName);
 
@@ -33,7 +33,7 @@ public class FDynamicFont : FFont
         font = new FDynamicFont(fontName, element);
         //***SET FONT
         font.dynamicFont = dynamicFont;
-        dynamicsFonts.Add(fontName,font);
+        dynamicFonts.Add(fontName,font);
 
         dynamicFont.material.mainTexture.filterMode = FilterMode.Point;
         
@@ -192,6 +192,6 @@ public class FDynamicFont : FFont
 		return quadLines;
 	}
 
-  public static Dictionary<string, FDynamicFont> dynamicsFonts = new Dictionary<string, FDynamicFont>();
+  public static Dictionary<string, FDynamicFont> dynamicFonts = new Dictionary<string, FDynamicFont>();
   
 }

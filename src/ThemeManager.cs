@@ -148,7 +148,7 @@ public class ThemeManager : MonoBehaviour
             List<Color> trailColors = GetColorListFromDict(itemDict, "trailColors");
             float trailSpeed = GetFloatFromDict(itemDict, "trailSpeed", 1.0f);
             int trailSteps = GetIntFromDict(itemDict, "trailSteps", 1);
-            TrailTypes trailType = GetTrailTypeFromDics(itemDict, "trailType", TrailTypes.Smooth);
+            TrailTypes trailType = GetTrailTypeFromDict(itemDict, "trailType", TrailTypes.Smooth);
 
             Color textColor = GetColorFromDict(itemDict, "textColor", "#ffffff");
             Color headerColor = GetColorFromDict(itemDict, "headerColor", "#3aabf2");
@@ -306,7 +306,7 @@ public class ThemeManager : MonoBehaviour
         return pegColors;
     }
 
-    TrailTypes GetTrailTypeFromDics(IDictionary itemDict, string key, TrailTypes defaultValue)
+    TrailTypes GetTrailTypeFromDict(IDictionary itemDict, string key, TrailTypes defaultValue)
     {
         string trailTypeStr = (string)itemDict[key];
         if (trailTypeStr != null)

@@ -300,7 +300,7 @@ public class World : FContainer
   /// Rows between rowsCreated and the lowest row number of any live peg. Example: rowsCreated 10
   /// and lowest row 6 give 4. No live pegs gives 0.
   /// </summary>
-  public int CalcGameHeigthInPegs(int rowsCreated)
+  public int CalcGameHeightInPegs(int rowsCreated)
   {
     int lowestPeg = System.Int32.MaxValue;
     for (int i = 0; i < pegs.Count; i ++)
@@ -311,7 +311,7 @@ public class World : FContainer
     }
 
 
-    if (lowestPeg == int.MaxValue) // all pegs are obselete
+    if (lowestPeg == int.MaxValue) // all pegs are obsolete
         return 0;
 
     return rowsCreated - lowestPeg;

@@ -27,7 +27,7 @@ public class GameTest
 		Assert.Equal(GameStates.Game_Over, game.state);
 		Assert.True(Stats.instance.scoreLast > 0);
 		Assert.True(Stats.instance.pegsRemovedTotal >= Stats.instance.scoreLast);
-		Assert.True(game.world.CalcGameHeigthInPegs(game.rowsCreated) > Core.pegsHigh);
+		Assert.True(game.world.CalcGameHeightInPegs(game.rowsCreated) > Core.pegsHigh);
 		Assert.NotNull(Fresh.Find<NMLabel>(l => l.text == "Game over"));
 		int score = Stats.instance.scoreLast;
 		Stats.instance.Load();

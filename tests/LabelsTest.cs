@@ -12,7 +12,7 @@ public class LabelsTest
 	public void ATwoLineTextGivesTwoQuadLines()
 	{
 		new NMLabel(Defines.font, "x", Defines.textFontSize);
-		FLetterQuadLine[] lines = FDynamicFont.dynamicsFonts["Main"].GetQuadInfoForText("ab\ncde", 20, FontStyle.Normal, new FTextParams());
+		FLetterQuadLine[] lines = FDynamicFont.dynamicFonts["Main"].GetQuadInfoForText("ab\ncde", 20, FontStyle.Normal, new FTextParams());
 
 		Assert.Equal(2, lines.Length);
 		Assert.Equal(2, lines[0].quads.Length);

@@ -29,7 +29,7 @@ public class WorldTest
 		BallGame game = Fresh.Play(5);
 		World world = game.world;
 		world.Reset();
-		Assert.Equal(0, world.CalcGameHeigthInPegs(10));
+		Assert.Equal(0, world.CalcGameHeightInPegs(10));
 
 		world.AddPeg(Core.CalcX(1, 6), 0, 1, 1, 6, PegTypes.Round);
 		Peg right = world.AddPeg(Core.CalcX(5, 6), 0, 1, 5, 6, PegTypes.Round);
@@ -37,7 +37,7 @@ public class WorldTest
 		Assert.Equal(4, world.FindRightMostFreeSpace(2, 6));
 		Assert.Equal(0, world.FindLeftMostFreeSpace(0, 6));
 		Assert.Equal(6, world.FindRightMostFreeSpace(6, 6));
-		Assert.Equal(4, world.CalcGameHeigthInPegs(10));
+		Assert.Equal(4, world.CalcGameHeightInPegs(10));
 
 		right.Remove(null);
 		Assert.Equal(6, world.FindRightMostFreeSpace(2, 6));
