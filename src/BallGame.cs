@@ -58,7 +58,7 @@ public class BallGame : FContainer {
 	public Background background;
 	private int _nrOfBalls;
 
-	private FSprite temp;
+	private FSprite _spawnMarker;
 
 	//----------------------------------------------------
 	// Encouragements
@@ -186,10 +186,10 @@ public class BallGame : FContainer {
 		_stageFixed.AddChild (_medalBarContainer);
 		#endregion
 
-		temp = new FSprite("Blank");
-		temp.color = Color.red;
-		temp.height = 10.0f;
-		temp.width = 200.0f;
+		_spawnMarker = new FSprite("Blank");
+		_spawnMarker.color = Color.red;
+		_spawnMarker.height = 10.0f;
+		_spawnMarker.width = 200.0f;
 
 		#region FloaterLayer
 		_floaterLayer = new FContainer ();
@@ -1704,7 +1704,7 @@ public class BallGame : FContainer {
 		
 		_world.Purge();
 		
-		temp.y = _spawnAtY;
+		_spawnMarker.y = _spawnAtY;
 	}
 	
 	public GameStates state {

@@ -105,8 +105,8 @@ public class MedalView : FSpacer {
 		textSpacer.spacing = Defines.GUI_SPACING * 2;
 		AddChild(textSpacer);
 		
-		string str = Medal.descriptions[medalId];
-		_text = new NMLabel(Defines.font, TextManager.GetInstance().GetText(str), Defines.textFontSizeSmall, -1, -1);
+		string descriptionKey = Medal.descriptions[medalId];
+		_text = new NMLabel(Defines.font, TextManager.GetInstance().GetText(descriptionKey), Defines.textFontSizeSmall, -1, -1);
 		Effects.WrapToFitWidth(_text, maxWidth - _medal.width - Defines.GUI_SPACING * 3);
 		_text.textAlignment = TextAlignment.Left;
 		textSpacer.AddChild(_text);

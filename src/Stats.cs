@@ -133,13 +133,13 @@ public class Stats
 	/// </summary>
 	public void Load()
 	{
-		SavedData ss = SavedData.Load (_key);
-        if (ss != null) {
+		SavedData savedStats = SavedData.Load (_key);
+        if (savedStats != null) {
 				try{
 					JsonFx.Json.JsonReaderSettings settings = new JsonFx.Json.JsonReaderSettings ();
 		            settings.AddTypeConverter (new DateTimeConverter ());
 		            JsonFx.Json.JsonReader reader =
-		            new JsonFx.Json.JsonReader (ss.decryptedData, settings);
+		            new JsonFx.Json.JsonReader (savedStats.decryptedData, settings);
 		            _instance = reader.Deserialize<Stats> ();
 				}catch(System.Exception){
 					_instance = new Stats ();
@@ -381,7 +381,7 @@ public class Stats
 
 		medalsCollected[(int)MedalIndex.ScreenClearsTotal]=instance.screenClearsTotal;
 
-		int v=0;
+		int count=0;
 		//bronze
 		for(int i=0;i<medalsCollected.Length;i++)
 		{
@@ -389,35 +389,35 @@ public class Stats
 			// and gold at once.
 			if(medalsCollected[i]>=Medal.valueThresholds[0])//bronze threshold
 			{
-				v++;
+				count++;
 			}
 		}
-		nrOfBronzeMedals=v;
+		nrOfBronzeMedals=count;
 
 
-		v=0;
+		count=0;
 		//silver
 		for(int i=0;i<medalsCollected.Length;i++)
 		{
 			if(medalsCollected[i]>=Medal.valueThresholds[1])//silver threshold
 			{
-				v++;
+				count++;
 			}
 		}
-		nrOfSilverMedals=v;
+		nrOfSilverMedals=count;
 
 
-		v=0;
+		count=0;
 		// gold
 		for(int i=0;i<medalsCollected.Length;i++)
 		{
 			if(medalsCollected[i]>=Medal.valueThresholds[2])//gold threshold
 			{
-				v++;
+				count++;
 			}
 		}
 
-		nrOfGoldMedals=v;
+		nrOfGoldMedals=count;
 
 
 		sevensRemoved=pegsRemoved[6];

@@ -123,10 +123,10 @@ public class ThemeManager : MonoBehaviour
         // makes the casts in the helpers throw.
         Dictionary<string, object> data = MiniJsonExtensions.dictionaryFromJson(jsonFile.text);
         Dictionary<string, object> themesDict = (Dictionary<string, object>)data["Themes"];
-        foreach (KeyValuePair<string, object> yearPair in themesDict)
+        foreach (KeyValuePair<string, object> themePair in themesDict)
         {
-            string year = yearPair.Key;
-            IDictionary itemDict = (IDictionary)yearPair.Value;
+            string themeId = themePair.Key;
+            IDictionary itemDict = (IDictionary)themePair.Value;
 
             Color backgroundColor = GetColorFromDict(itemDict, "backgroundColor", "#fafafa");
             Color scoreColor = GetColorFromDict(itemDict, "scoreColor", "#ededed");
@@ -241,8 +241,8 @@ public class ThemeManager : MonoBehaviour
             theme.previewColors = previewColors;
 
             // Calling Init twice throws here, because the id is already in the static dictionary.
-            _themeIds.Add(year);
-            _themes.Add(year, theme);
+            _themeIds.Add(themeId);
+            _themes.Add(themeId, theme);
         }
 
         // The JSON text has already been parsed into dictionaries, so the asset can be unloaded
@@ -259,21 +259,21 @@ public class ThemeManager : MonoBehaviour
     /// </summary>
     int GetIntFromDict(IDictionary itemDict, string key, int defaultValue = 0)
     {
-        string ageTmpStr = (string)itemDict[key];
-        if (ageTmpStr != null)
+        string valueStr = (string)itemDict[key];
+        if (valueStr != null)
         {
-            return int.Parse(ageTmpStr);
+            return int.Parse(valueStr);
         }
         return defaultValue;
     }
 
     float GetFloatFromDict(IDictionary itemDict, string key, float defaultValue = 4.0f)
     {
-        string ageTmpStr = (string)itemDict[key];
-        if (ageTmpStr != null)
+        string valueStr = (string)itemDict[key];
+        if (valueStr != null)
         {
             // The data writes decimals with a dot, whatever the device locale.
-            return float.Parse(ageTmpStr, System.Globalization.CultureInfo.InvariantCulture);
+            return float.Parse(valueStr, System.Globalization.CultureInfo.InvariantCulture);
         }
         return defaultValue;
     }
@@ -293,17 +293,17 @@ public class ThemeManager : MonoBehaviour
     /// </summary>
     List<Color> GetColorListFromDict(IDictionary itemDict, string key)
     {
-        string pegColorsStr = (string)itemDict[key];
-        List<Color> pegColors = new List<Color>();
-        if (pegColorsStr != null)
+        string colorListStr = (string)itemDict[key];
+        List<Color> colors = new List<Color>();
+        if (colorListStr != null)
         {
-            var colorNames = pegColorsStr.Split(',');
-            foreach (var colorName in colorNames)
+            var colorHexes = colorListStr.Split(',');
+            foreach (var colorHex in colorHexes)
             {
-                pegColors.Add(NMMath.HexToColor(colorName.Trim()));
+                colors.Add(NMMath.HexToColor(colorHex.Trim()));
             }
         }
-        return pegColors;
+        return colors;
     }
 
     TrailTypes GetTrailTypeFromDict(IDictionary itemDict, string key, TrailTypes defaultValue)
