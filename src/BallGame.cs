@@ -728,12 +728,9 @@ public class BallGame : FContainer {
 	}
 	
 	public void AddSpikes(float x, float y, int amount, Color col) {
-		float sx = x;
-		float sy = y;
-		
 		for(int i=0;i<amount;i++) {
 			float angle = NMRandom.Float( Mathf.PI * 2.0f );
-			_spikes.AddSpikeOn(sx, sy, sx + Mathf.Cos(angle) * 75.0f, sy + Mathf.Sin(angle) * 75.0f, 1.0f, col);
+			_spikes.AddSpikeOn(x, y, x + Mathf.Cos(angle) * 75.0f, y + Mathf.Sin(angle) * 75.0f, 1.0f, col);
 		}
 	}
 	
@@ -1197,10 +1194,8 @@ public class BallGame : FContainer {
 		_stageForeground.x = Core.offset.x + shakeX;
 		_stageForeground.y = Core.offset.y + shakeY;
 		
-		FStage currentScene = DropTheBallMain.stageBackground;
-		
-		currentScene.x = shakeX;
-		currentScene.y = shakeY;
+		DropTheBallMain.stageBackground.x = shakeX;
+		DropTheBallMain.stageBackground.y = shakeY;
 		
 		_stageBackgroundFixed.x = shakeX;
 		_stageBackgroundFixed.y = shakeY;
@@ -1339,7 +1334,7 @@ public class BallGame : FContainer {
 	}
 	
 	public void AddBall() {
-		UnityEngine.Vector2 pos = new Vector2(0, _throwLine.y);
+		Vector2 pos = new Vector2(0, _throwLine.y);
 		
 		_ball = _world.AddBall( pos );
 		

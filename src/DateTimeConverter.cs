@@ -45,8 +45,7 @@ public class DateTimeConverter : JsonConverter
         int hour = int.Parse(value["hh"].ToString());
         int min = int.Parse(value["mm"].ToString());
         int sec = int.Parse(value["ss"].ToString());
-        DateTime initialValue = new DateTime(year, month, day, hour, min, sec);
-        return initialValue;
+        return new DateTime(year, month, day, hour, min, sec);
     }
 
     #endregion

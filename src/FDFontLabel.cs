@@ -67,8 +67,6 @@ public class FDFontLabel : FLabel
 	{
 		base.HandleAddedToStage();
 		CreateTextQuads();
-
-		var font = _font as FDynamicFont; // FUTILE USES _font
 	}
 	
 	//***OVERRIDE STAGE REMOVE PLEASE
@@ -79,8 +77,6 @@ public class FDFontLabel : FLabel
 		// HandleAddedToStage calls CreateTextQuads.
 		this._doesTextNeedUpdate = true;
 		this._isMeshDirty = true; 
-		
-		var font = _font as FDynamicFont; // FUTILE USES _font
 	}
 
 	public void MarkHasChanged()

@@ -29,9 +29,6 @@ public class SoundPlayer : MonoBehaviour
         _soundSource = _soundPlayerGameObject.AddComponent<AudioSource>();
         _soundPlayerGameObject.AddComponent<AudioListener>();
 
-        // Change sound play options if needed here
-        var play = !_soundSource.enabled;
-
         if (Application.isEditor == true)
         {
             // In the editor, sound files are read from the Assets folder instead of the working
