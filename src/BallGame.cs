@@ -1253,11 +1253,11 @@ public class BallGame : FContainer {
 		if( _scoreAtBallStart < 50 && Stats.instance.scoreGame >= 50 ) {
 			_scoreAtBallStart = 50;
 			
-			Stats.instance.medalsCollectedGame[0]++;
+			Stats.instance.medalsCollectedGame[Medals.Score_50]++;
 			
-			int medalAmount = Stats.instance.medalsCollected[0] + Stats.instance.medalsCollectedGame[0];
+			int medalAmount = Stats.instance.medalsCollected[Medals.Score_50] + Stats.instance.medalsCollectedGame[Medals.Score_50];
 			
-			var bar = new MedalBar(0, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
+			var bar = new MedalBar(Medals.Score_50, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
 			_medalBarContainer.AddChild(bar);
 			
 			medalDelay += 0.35f;
@@ -1266,11 +1266,11 @@ public class BallGame : FContainer {
 		if( _scoreAtBallStart < 100 && Stats.instance.scoreGame >= 100 ) {
 			_scoreAtBallStart = 100;
 			
-			Stats.instance.medalsCollectedGame[1]++;
+			Stats.instance.medalsCollectedGame[Medals.Score_100]++;
 			
-			int medalAmount = Stats.instance.medalsCollected[1] + Stats.instance.medalsCollectedGame[1];
+			int medalAmount = Stats.instance.medalsCollected[Medals.Score_100] + Stats.instance.medalsCollectedGame[Medals.Score_100];
 			
-			var bar = new MedalBar(1, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
+			var bar = new MedalBar(Medals.Score_100, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
 			_medalBarContainer.AddChild(bar);
 			
 			medalDelay += 0.35f;
@@ -1279,11 +1279,11 @@ public class BallGame : FContainer {
 		if( _scoreAtBallStart < 200 && Stats.instance.scoreGame >= 200 ) {
 			_scoreAtBallStart = Stats.instance.scoreGame;
 			
-			Stats.instance.medalsCollectedGame[2]++;
+			Stats.instance.medalsCollectedGame[Medals.Score_200]++;
 			
-			int medalAmount = Stats.instance.medalsCollected[2] + Stats.instance.medalsCollectedGame[2];
+			int medalAmount = Stats.instance.medalsCollected[Medals.Score_200] + Stats.instance.medalsCollectedGame[Medals.Score_200];
 			
-			var bar = new MedalBar(2, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
+			var bar = new MedalBar(Medals.Score_200, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
 			_medalBarContainer.AddChild(bar);
 			
 			medalDelay += 0.35f;
@@ -1292,11 +1292,11 @@ public class BallGame : FContainer {
 		if( _nrOf7RemovedAtBallStart < Stats.instance.pegsRemoved[6] ) { // index 6 is the 7 hits peg
 			_nrOf7RemovedAtBallStart = Stats.instance.pegsRemoved[6];
 			
-			Stats.instance.medalsCollectedGame[4]++;
+			Stats.instance.medalsCollectedGame[Medals.Remove_7]++;
 			
-			int medalAmount = Stats.instance.medalsCollected[4] + Stats.instance.medalsCollectedGame[4];
+			int medalAmount = Stats.instance.medalsCollected[Medals.Remove_7] + Stats.instance.medalsCollectedGame[Medals.Remove_7];
 			
-			var bar = new MedalBar(4, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
+			var bar = new MedalBar(Medals.Remove_7, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
 			_medalBarContainer.AddChild(bar);
 			
 			medalDelay += 0.35f;
@@ -1306,22 +1306,22 @@ public class BallGame : FContainer {
 			Stats.instance.screenClearsGame++;
 			Stats.instance.screenClearsTotal++;
 			
-			Stats.instance.medalsCollectedGame[3]++;
+			Stats.instance.medalsCollectedGame[Medals.Clear]++;
 			
-			int medalAmount = Stats.instance.medalsCollected[3] + Stats.instance.medalsCollectedGame[3];
+			int medalAmount = Stats.instance.medalsCollected[Medals.Clear] + Stats.instance.medalsCollectedGame[Medals.Clear];
 			
-			var bar = new MedalBar(3, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
+			var bar = new MedalBar(Medals.Clear, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
 			_medalBarContainer.AddChild(bar);
 			
 			medalDelay += 0.35f;
 		}
 		
 		if( _ball.comboCount >= 7 ) {
-			Stats.instance.medalsCollectedGame[5]++;
+			Stats.instance.medalsCollectedGame[Medals.Remove_x7]++;
 			
-			int medalAmount = Stats.instance.medalsCollected[5] + Stats.instance.medalsCollectedGame[5];
+			int medalAmount = Stats.instance.medalsCollected[Medals.Remove_x7] + Stats.instance.medalsCollectedGame[Medals.Remove_x7];
 			
-			var bar = new MedalBar(5, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
+			var bar = new MedalBar(Medals.Remove_x7, medalAmount, ThemeManager.instance.tutorialBackgroundColor, ThemeManager.instance.textColor, medalDelay);
 			_medalBarContainer.AddChild(bar);
 			
 			medalDelay += 0.35f;

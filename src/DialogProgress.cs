@@ -20,12 +20,12 @@ public class DialogProgress : DialogDropTheBall
 		// Row width is the screen less eight spacings, at most 250.
 		float width = Core.guiWidth - Defines.GUI_SPACING * 8;
 		width = Mathf.Min(250, width);
-		AddMedalToSpacer(spacer, width, 0);
-		AddMedalToSpacer(spacer, width, 1);
-		AddMedalToSpacer(spacer, width, 2);
-		AddMedalToSpacer(spacer, width, 3);
-		AddMedalToSpacer(spacer, width, 4);
-		AddMedalToSpacer(spacer, width, 5);
+		AddMedalToSpacer(spacer, width, Medals.Score_50);
+		AddMedalToSpacer(spacer, width, Medals.Score_100);
+		AddMedalToSpacer(spacer, width, Medals.Score_200);
+		AddMedalToSpacer(spacer, width, Medals.Clear);
+		AddMedalToSpacer(spacer, width, Medals.Remove_7);
+		AddMedalToSpacer(spacer, width, Medals.Remove_x7);
 		
 		spacer.UpdatePositions();
 

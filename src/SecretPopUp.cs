@@ -108,14 +108,14 @@ public class SecretPopUp : MonoBehaviour
     {
         // Each counter is set to 100 and saved before ProgressBoard refreshes, so the board reads
         // the unlocked values.
-        Stats.instance.medalsCollected[0] = 100;
-        Stats.instance.medalsCollected[1] = 100;
-        Stats.instance.medalsCollected[2] = 100;
-        Stats.instance.medalsCollected[3] = 100;
+        Stats.instance.medalsCollected[Medals.Score_50] = 100;
+        Stats.instance.medalsCollected[Medals.Score_100] = 100;
+        Stats.instance.medalsCollected[Medals.Score_200] = 100;
+        Stats.instance.medalsCollected[Medals.Clear] = 100;
         Stats.instance.screenClearsTotal = 100;
-        Stats.instance.medalsCollected[4] = 100;
+        Stats.instance.medalsCollected[Medals.Remove_7] = 100;
         Stats.instance.pegsRemoved[6] = 100;
-        Stats.instance.medalsCollected[5] = 100;
+        Stats.instance.medalsCollected[Medals.Remove_x7] = 100;
         Stats.instance.sevenPlusPegsRemovedWithOneBall = 100;
         Stats.instance.Save();
         MessageBar.instance.AddMessageToQueue("Unlocked!", "All medals unlocked", "Achievement", 0.6f, 1);
@@ -155,7 +155,7 @@ public class SecretPopUp : MonoBehaviour
         GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0), Quaternion.identity, new Vector3(Futile.displayScale, Futile.displayScale, 1));
         GUILayout.Space(30);
 
-        GUILayout.Label("Drop the Ball - Version: 1.0.14 (" + 78 + ")");
+        GUILayout.Label("Drop the Ball - Version: " + JalneRen.Version.versionNr + " (" + JalneRen.Version.buildNr + ")");
 
         if (GUILayout.Button("Close"))
         {

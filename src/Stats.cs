@@ -45,9 +45,9 @@ public class Stats
 	public int nrOfSilverMedals;
 	public int nrOfGoldMedals;
 
-	public int [] medalsCollected=new int[6];
-	public int [] medalsCollectedGame=new int[6];
-	public int [] medalsReported=new int[6];
+	public int [] medalsCollected=new int[Medals.nrOfMedals];
+	public int [] medalsCollectedGame=new int[Medals.nrOfMedals];
+	public int [] medalsReported=new int[Medals.nrOfMedals];
 
 	public int ballBouncesTotal;
 	public int pegsRemovedTotal;
@@ -205,8 +205,7 @@ public class Stats
 	/// </summary>
 	public void ResetReportedMedals()
 	{
-		// The fixed 6 has to match the lengths of medalsCollected and medalsReported.
-		for(int i=0;i<6;i++)
+		for(int i=0;i<Medals.nrOfMedals;i++)
 		{
 			medalsReported[i]=medalsCollected[i];
 		}
